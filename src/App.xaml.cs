@@ -13,6 +13,7 @@ using RstInterfaces.ActivityManagement;
 using RstInterfaces.Application;
 using RstInterfaces.Base;
 using RstInterfaces.Exceptions;
+using RstInterfaces.Infrastructure;
 using RstInterfaces.Main;
 using RstInterfaces.Utils;
 using RstModels.Exceptions;

@@ -82,11 +82,11 @@ namespace RstHSA.Wpf.Autofac
                     .AsImplementedInterfaces();
 
             // The source is resolved when RstData invokes the delegate, not when RstData is
-            // created.
-            builder.Register(c => new RstData(() => c.ResolveKeyed<IRstDataSource>(DataSourceType.Session), new DataListFactory()))
+            // created, so the delegate captures the lasting context, not the ended resolve's c.
+            builder.Register(c => { var context = c.Resolve<IComponentContext>(); return new RstData(() => context.ResolveKeyed<IRstDataSource>(DataSourceType.Session), new DataListFactory()); })
                    .As<IRstData>();
 
-            builder.Register(c => new RstVolatileData(() => c.ResolveKeyed<IRstDataSource>(DataSourceType.Volatile), new DataListFactory()))
+            builder.Register(c => { var context = c.Resolve<IComponentContext>(); return new RstVolatileData(() => context.ResolveKeyed<IRstDataSource>(DataSourceType.Volatile), new DataListFactory()); })
                    .As<IRstVolatileData>();
 
             // Registrations without a lifetime get a new instance per resolve, and ExternallyOwned

@@ -1,11 +1,12 @@
 /*
  * Hosts the main window: selecting a tree node shows that node's DataContext in the content area,
  * and the IsBlurred dependency property blurs or unblurs the whole root grid. The property's
- * change callback is the only path to ApplyBlur and RemoveBlur, and it acts only once the window
- * is initialized.
+ * change callback acts once the window is initialized; a value set before that is applied by
+ * OnInitialized.
  */
 namespace RstHSA.Wpf.Main
 {
+    using System;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media.Effects;
@@ -27,8 +28,7 @@ namespace RstHSA.Wpf.Main
         }
 
         /// <summary>
-        /// Changes that arrive before IsInitialized is true are ignored, and nothing in this class
-        /// applies them afterwards.
+        /// Changes that arrive before IsInitialized is true are applied by OnInitialized.
         /// </summary>
         public static void OnIsBlurredChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -43,6 +43,15 @@ namespace RstHSA.Wpf.Main
                 {
                     mainView.RemoveBlur();
                 }
+            }
+        }
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            if (this.IsBlurred)
+            {
+                this.ApplyBlur();
             }
         }
 

@@ -1,4 +1,3 @@
-using RstHSA.ViewModels.Question;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,4 @@
 using RstHSA.Wpf.Utils.Adorners;
-using RstHSA.Wpf.Utils.Behaviours;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;

@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using RstHSA.Wpf.Question;
-using RstHSA.Wpf.Models;
 
 namespace RstHSA.Wpf.Optane
 {

@@ -1,0 +1,40 @@
+using System.IO;
+using NLog;
+using RST.Types;
+using RstInfrastructure.AppModel;
+using RstModels.Application;
+using RstModels.Exceptions;
+using Xunit;
+
+namespace RstHSA.Core.Tests
+{
+    public class CoreTests
+    {
+        [Fact]
+        public void AcceptedLicenseIsStillAcceptedForANewAppModelOverTheSameStorage()
+        {
+            var storage = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var settings = new ApplicationSettings(new AppModel(storage).LocalSettings);
+            Assert.False(settings.CheckIsLicenseAccepted());
+
+            settings.AcceptLicense();
+
+            Assert.True(new ApplicationSettings(new AppModel(storage).LocalSettings).CheckIsLicenseAccepted());
+        }
+
+        [Fact]
+        public void CriticalErrorsAreDisplayedAndOthersToasted()
+        {
+            var toast = new FakeToast();
+            var handler = Setup.NewExceptionHandler(toast);
+            (string header, string message) displayed = default;
+            handler.DisplayMessage += (sender, args) => displayed = args;
+
+            handler.Handle(new HsaException(ErrorCode.ServiceUnavailable, "pipe closed", null, true));
+            handler.Handle(new HsaException(ErrorCode.ActionFailed, null));
+
+            Assert.Equal(("ErrorHeader", "text of ServiceUnavailable" + System.Environment.NewLine + "pipe closed"), displayed);
+            Assert.Equal(("ErrorHeader", "text of ActionFailed"), Assert.Single(toast.Shown));
+        }
+    }
+}
