@@ -40,19 +40,19 @@ namespace RstHsaMwRpcClient
 {
     /// <summary>
     /// Speaks to the middleware over its named pipe: one JSON request line, then one JSON answer
-    /// line holding Result or Error.
+    /// line holding Result or Error. A middleware that does not answer within 2 s is unavailable.
     /// </summary>
     public abstract class RpcClientBase
     {
         private const string PipeName = "RstHsaMw";
-        private const int ConnectTimeout = 2000;
+        private const int Timeout = 2000;
 
         protected static StreamReader Open(object request)
         {
             var pipe = new NamedPipeClientStream(".", PipeName, PipeDirection.InOut);
             try
             {
-                pipe.Connect(ConnectTimeout);
+                pipe.Connect(Timeout);
             }
             catch (TimeoutException ex)
             {
@@ -66,7 +66,12 @@ namespace RstHsaMwRpcClient
         protected static JToken Call(object request)
         {
             using var reader = Open(request);
-            var answer = JObject.Parse(reader.ReadLine());
+            var read = reader.ReadLineAsync();
+            if (!read.Wait(Timeout) || read.Result == null)
+            {
+                throw new HsaException(ErrorCode.ServiceUnavailable, null);
+            }
+            var answer = JObject.Parse(read.Result);
             if (answer["Error"] is JToken error)
             {
                 throw new HsaException(ErrorCode.ActionFailed, (string)error, null, false);

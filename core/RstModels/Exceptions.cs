@@ -56,7 +56,7 @@ namespace RstModels.Exceptions
 
         public Task Handle(Exception exception)
         {
-            _logger.Error(exception);
+            _logger.Error(exception, exception.Message);
             var header = _resourceFetcher.Fetch(ResourceKeys.ErrorHeader);
             var message = exception.Message;
             var isCritical = false;
