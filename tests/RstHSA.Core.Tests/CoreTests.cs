@@ -1,5 +1,4 @@
 using System.IO;
-using NLog;
 using RST.Types;
 using RstInfrastructure.AppModel;
 using RstModels.Application;
@@ -32,9 +31,10 @@ namespace RstHSA.Core.Tests
 
             handler.Handle(new HsaException(ErrorCode.ServiceUnavailable, "pipe closed", null, true));
             handler.Handle(new HsaException(ErrorCode.ActionFailed, null));
+            handler.Handle(new IOException("disk gone"));
 
             Assert.Equal(("ErrorHeader", "text of ServiceUnavailable" + System.Environment.NewLine + "pipe closed"), displayed);
-            Assert.Equal(("ErrorHeader", "text of ActionFailed"), Assert.Single(toast.Shown));
+            Assert.Equal(new[] { ("ErrorHeader", "text of ActionFailed"), ("ErrorHeader", "disk gone") }, toast.Shown);
         }
     }
 }
