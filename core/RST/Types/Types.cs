@@ -37,7 +37,6 @@ namespace RST.Types
     /// <summary>
     /// Names the resource string that shows an enumeration value to the user.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field)]
     public class LocalizationAttribute : Attribute
     {
         public LocalizationAttribute(string key)
