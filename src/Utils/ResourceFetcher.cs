@@ -62,7 +62,7 @@ namespace RstHSA.Wpf.Utils
             try
             {
                 var result = GetEnumString(value);
-                return (true, result);
+                return string.IsNullOrEmpty(result) ? (false, value.ToString()) : (true, result);
             }
             catch
             {

@@ -87,6 +87,10 @@ namespace RstHSA.Wpf.Utils.CustomControls
                     {
                         sb.Append(run.Text);
                     }
+                    else if (inline is Span span)
+                    {
+                        sb.Append(new TextRange(span.ContentStart, span.ContentEnd).Text);
+                    }
                 }
                 return sb.ToString();
             }

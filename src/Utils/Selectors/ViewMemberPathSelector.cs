@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 
 namespace RstHSA.Wpf.Utils.Selectors
 {
@@ -68,9 +69,9 @@ namespace RstHSA.Wpf.Utils.Selectors
             {
                 return element.Resources[name] as DataTemplate;
             }
-            else if (element.Parent != null)
+            else
             {
-                FrameworkElement parent = element.Parent as FrameworkElement;
+                FrameworkElement parent = (element.Parent ?? VisualTreeHelper.GetParent(element)) as FrameworkElement;
                 if (parent != null)
                 {
                     return FindDataTemplate(name, parent);
