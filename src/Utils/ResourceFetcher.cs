@@ -13,7 +13,7 @@ namespace RstHSA.Wpf.Utils
     /// </summary>
     public class ResourceFetcher : IResourceFetcher
     {
-        #region Public Methods2
+        #region Public Methods
         /// <summary>
         /// Gets the specific string
         /// </summary>

@@ -24,16 +24,16 @@ namespace RstHSA.Wpf.Components.HybridDisk
         /// </summary>
         public override Style SelectStyle(object item, DependencyObject container)
         {
-            var m_itemsControl = ItemsControl.ItemsControlFromItemContainer(container);
-            if (m_itemsControl.IsNotNull())
+            var itemsControl = ItemsControl.ItemsControlFromItemContainer(container);
+            if (itemsControl.IsNotNull())
             {
-                int m_itemIndex = m_itemsControl.Items.IndexOf(item);
+                int itemIndex = itemsControl.Items.IndexOf(item);
 
-                if (FirstItemStyle.IsNotNull() && m_itemIndex == 0)
+                if (FirstItemStyle.IsNotNull() && itemIndex == 0)
                 {
                     return FirstItemStyle;
                 }
-                else if (LastItemStyle.IsNotNull() && m_itemIndex == m_itemsControl.Items.Count - 1)
+                else if (LastItemStyle.IsNotNull() && itemIndex == itemsControl.Items.Count - 1)
                 {
                     return LastItemStyle;
                 }
