@@ -27,7 +27,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Threading;
-using static RstHSA.Wpf.App;
 
 namespace RstHSA.Wpf
 {
@@ -238,7 +237,7 @@ namespace RstHSA.Wpf
         private void SetStyleDictionary(StyleEnum systemStyle)
         {
             var styleDictionary = new ResourceDictionary() { Source = _appModel.GetStyleDictionaryUri(systemStyle) };
-            (Current as App).Resources.MergedDictionaries[BRUSH_DICTIONARY_INDEX] = styleDictionary;
+            Current.Resources.MergedDictionaries[BRUSH_DICTIONARY_INDEX] = styleDictionary;
         }
 
         private StyleEnum GetSystemStyle()

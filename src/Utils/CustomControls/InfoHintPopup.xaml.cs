@@ -26,7 +26,7 @@ namespace RstHSA.Wpf.Utils.CustomControls
 
         public object HintContent
         {
-            get { return (object)this.GetValue(HintContentProperty); }
+            get { return this.GetValue(HintContentProperty); }
             set { this.SetValue(HintContentProperty, value); }
         }
 
